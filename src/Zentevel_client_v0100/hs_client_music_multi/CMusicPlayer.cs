@@ -381,7 +381,8 @@ namespace hs_client_quad_audio
                 {
                     if (!audioBase.myIsDir)
                     {   // single div-file, play it
-                        playSong(audioBase);
+                        if ((nextByPlayer == 1) && (repeatState == 0)) setPlayState(false);
+                        else playSong(audioBase);
                     }
                     else
                     {   // base-dir, play it from currentsong
@@ -389,7 +390,8 @@ namespace hs_client_quad_audio
                         if (audioList == null)
                         {   // newbase, 1st time and play - get all entries in dir
                             if(nextByPlayer == 1) nextByPlayer = 2;
-                            loadContent(audioBase.getCompleteUri());
+                            if ((nextByPlayer == 2) && (repeatState == 0)) setPlayState(false);
+                            else loadContent(audioBase.getCompleteUri());
                         }
                         else
                         {
@@ -418,7 +420,8 @@ namespace hs_client_quad_audio
                                 else
                                 {
                                     if(nextByPlayer == 1) nextByPlayer = 2;
-                                    loadContent(audioBase.getCompleteUri());
+                                    if ((nextByPlayer == 2) && (repeatState == 0)) setPlayState(false);
+                                    else loadContent(audioBase.getCompleteUri());
                                 }
                             }
                         }
