@@ -83,6 +83,7 @@ namespace hs_client_quad_audio.Tests
 			Assert.Null(CAudioItem.createSong(@"C:\Music", @"C:\Music\cover.jpg"));
 			Assert.Null(CAudioItem.createSong(@"C:\Music", @"C:\Music\README"));
 			Assert.Equal("b", CAudioItem.createSong(@"C:\Music", @"C:\Music\b.wma").getName());
+			Assert.Equal(@"C:\Music\d.Mp3", CAudioItem.createSong(@"C:\Music", @"C:\Music\d.Mp3").getCompleteUri());
 			CAudioItem song = CAudioItem.createSong(@"C:\Music\Rock", @"C:\Music\Rock\a.mp3");
 			Assert.Equal("a", song.getName());
 			Assert.Equal(@"C:\Music\Rock\a.mp3", song.getCompleteUri());

@@ -40,8 +40,8 @@ namespace hs_client_quad_audio
                     string path = _file.Substring(0, pos);
                     string type = _file.Substring(pos + 1);
 
-                    if ((type == "mp3")
-                        || (type == "wma"))
+                    if ((type.ToLower() == "mp3")
+                        || (type.ToLower() == "wma"))
                     {
                         CAudioItem newFile = new CAudioItem(_baseUri, path, type, false);
                         return newFile;

@@ -385,6 +385,7 @@ namespace hs_client_quad_audio
 				audioPlayer.registerOnSongChange(null);
 				audioPlayer.registerOnMuteChange(null);
 				audioPlayer.registerOnRepeatChange(null);
+				audioPlayer.registerOnVolumeChange(null);
 				audioPlayer.registerOnPositionChange(null);
 				// ---------
 				if (myIcoBg != null)
