@@ -253,7 +253,6 @@ namespace hs_client_quad_audio
                 {
                     while (songList.Count > 0)
                     {
-                        CAudioItem item = songList[0];
                         songList.RemoveAt(0);
                     }
                     songList = null;
