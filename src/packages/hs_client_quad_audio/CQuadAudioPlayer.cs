@@ -656,10 +656,10 @@ namespace hs_client_quad_audio
 					// ---------------
 					if (_length.TotalSeconds > 0)
 					{
-						double d2 = (int)(_length.TotalSeconds - _position.TotalSeconds);
+						double remainingSeconds = (int)(_length.TotalSeconds - _position.TotalSeconds);
 						min = 0; sec = 0;
-						min = (int)(d2 / 60);
-						sec = (int)(d2 % 60);
+						min = (int)(remainingSeconds / 60);
+						sec = (int)(remainingSeconds % 60);
 						posStr = "- " + min.ToString() + ":" + sec.ToString().PadLeft(2, '0');
 						myTextPosition2._text = posStr;
 						myIcoPositionSliderPos._percentFromLeft = (int)Math.Round((_position.TotalSeconds * 100) / _length.TotalSeconds, 0);
